@@ -1,0 +1,93 @@
+using UnityEngine;
+
+public class IMagicCircle : IMachineBehaviour
+{
+    Machine _machine;
+    public void Config(Machine m)
+    {
+        _machine = m;
+        _machine.GetComponent<SoundForge>().listenSound = false;
+    }
+
+    public ResourceType OnGetResource()
+    {
+        if (_machine.state == MachineState.Idle && _machine.currentResource != null)
+        {
+            ResourceType tmp = _machine.currentResource.type;
+            _machine.currentResource = null;
+            return tmp;
+        }
+        else if (_machine.state == MachineState.Working)
+        {
+            _machine.currentResource.Damage();
+            ResourceType tmp = _machine.currentResource.type;
+            _machine.currentResource = null;
+            _machine.state = MachineState.Idle;
+            _machine.GetComponent<SoundForge>().listenSound = false;
+            return tmp;
+        }
+        return ResourceType.Void;
+    }
+
+    public void OnSetResource(Resource resource)
+    {
+        _machine.currentResource = resource;
+        _machine.currentTime = _machine.currentResource.CurrentProgress;
+    }
+
+    public void OnUpdateProcess()
+    {
+        switch (_machine.state)
+        {
+            case MachineState.Idle:
+
+                if (_machine.currentResource != null && _machine.recipe.IsValidInput(_machine.currentResource.type))
+                {
+                    _machine.ShowProgressBar(true);
+                    _machine.state = MachineState.Working;
+                    _machine.GetComponent<SoundForge>().listenSound = true;
+                    _machine.isBusy = true;
+                }
+                break;
+
+            case MachineState.Working:
+
+                if (_machine.recipe.needsOperator)
+                {
+                    if (_machine.hasOperator)
+                    {
+                        ProcessResource(Time.deltaTime);
+                    }
+                }
+                else
+                {
+                    ProcessResource(Time.deltaTime);
+                }
+
+                break;
+
+            case MachineState.Disabled:
+                break;
+
+            default:
+                break;
+        }
+    }
+
+    public void ProcessResource(float dt)
+    {
+        _machine.currentTime += dt;
+        _machine.currentResource.SetProgress(_machine.currentTime);
+
+        if (_machine.currentTime >= _machine.recipe.procesingTime)
+        {
+            _machine.currentResource.SetProgress(_machine.recipe.procesingTime);
+            _machine.currentTime = 0;
+            _machine.isBusy = false;
+            _machine.currentResource.type = _machine.recipe.outputResource;
+            _machine.currentResource.sprite.sprite = GameManager.instance.GetUpgradeSprite(_machine.currentResource.type);
+            _machine.state = MachineState.Idle;
+            _machine.GetComponent<SoundForge>().listenSound = false;
+        }
+    }
+}
