@@ -13,7 +13,6 @@ public interface IMachineBehaviour
 
 }
 
-public enum MachineState { Idle, Working, Disabled }
 
 public enum MachineType { Forge, Cauldron, MagicCircle }
 public enum ResourceType { Void, Stone, Crystal, Iron, EnchantedStone, ImprovedCrystal,IronShield, IronGear, Energy, Jewel, Cat, Carrot, Dove }
