@@ -13,7 +13,7 @@ namespace UnityEngine
         public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         public static string sceneName;
         public static readonly List<GameObject> objects = new List<GameObject>();
-        public static int frameCount;
+        internal static int frameCount;
         internal static string pendingScene;
         internal static readonly List<(MonoBehaviour target, string method, float time)> invokes = new List<(MonoBehaviour, string, float)>();
         static readonly List<GameObject> toDestroy = new List<GameObject>();

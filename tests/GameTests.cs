@@ -52,16 +52,24 @@ public class GameTests
         return resource;
     }
 
-    static Machine StandAt(string machine)
+    // Just above a machine or a mecha, facing it.
+    static Machine StandAt(string target, int player = 1)
     {
-        Stand(1, At(machine).x, At(machine).z + 1.3f, -1);
-        return Find<Machine>(machine);
+        Stand(player, At(target).x, At(target).z + 1.3f, -1);
+        return Find<Machine>(target);
     }
 
-    static void PutIn(int player, string target, ResourceType type)
+    static Resource PutIn(int player, string target, ResourceType type)
     {
-        Give(player, type);
-        Stand(player, At(target).x, At(target).z + 1.3f, -1);
+        Resource resource = Give(player, type);
+        StandAt(target, player);
+        Pick(player);
+        return resource;
+    }
+
+    static void Drop(int player)
+    {
+        Stand(player, player == 1 ? -3 : 3, 2, 1);
         Pick(player);
     }
 
@@ -264,8 +272,7 @@ public class GameTests
         Do("axis cfJ01 1", "wait 0.5", "axis cfJ01 0");
         Assert.Equal((-3f, 2.8f), (item.position.x, item.position.z));
 
-        Stand(1, -3, 2, 1);
-        Pick(1);
+        Drop(1);
         Machine cauldron = StandAt("Cauldron");
         Pick(1);
         Assert.Same(cauldron, item.GetComponent<Resource>().machine);
@@ -280,9 +287,8 @@ public class GameTests
     public void ForgeTurnsIronIntoAGearAfterFifteenBlows()
     {
         Game();
-        Resource iron = Give(1, ResourceType.Iron);
-        Machine forge = StandAt("Forge");
-        Pick(1);
+        Resource iron = PutIn(1, "Forge", ResourceType.Iron);
+        Machine forge = Find<Machine>("Forge");
         Do("press Joystick1Button2", "wait 0.05");
         Assert.Equal(1f / 15, forge.progressBar.fillAmount, 3);
         Assert.True(Child("Forge", "Hammer").localScale.x > 0);
@@ -299,9 +305,8 @@ public class GameTests
     public void CauldronImprovesCrystalAndDamagesItEarlyOrLate()
     {
         Game();
-        Resource crystal = Give(1, ResourceType.Crystal);
-        Machine cauldron = StandAt("Cauldron");
-        Pick(1);
+        Resource crystal = PutIn(1, "Cauldron", ResourceType.Crystal);
+        Machine cauldron = Find<Machine>("Cauldron");
         Do("wait 5");
         Assert.Equal(0.5f, cauldron.progressBar.fillAmount, 1);
         AudioSource bubbling = cauldron.GetComponent<AudioSource>();
@@ -314,20 +319,14 @@ public class GameTests
         Do("wait 1");
         Assert.InRange(bubbling.volume, 0.1f, 0.3f);
 
-        Stand(1, -3, 2, 1);
-        Pick(1);
-        Resource late = Give(1, ResourceType.Crystal);
-        StandAt("Cauldron");
-        Pick(1);
+        Drop(1);
+        Resource late = PutIn(1, "Cauldron", ResourceType.Crystal);
         Do("wait 15.1");
         Assert.Equal((ResourceType.ImprovedCrystal, true), (late.type, late.IsDamaged));
         Pick(1);
 
-        Stand(1, -3, 2, 1);
-        Pick(1);
-        Resource early = Give(1, ResourceType.Crystal);
-        StandAt("Cauldron");
-        Pick(1);
+        Drop(1);
+        Resource early = PutIn(1, "Cauldron", ResourceType.Crystal);
         Do("wait 5");
         Pick(1);
         Assert.Equal((ResourceType.Crystal, true), (early.type, early.IsDamaged));
@@ -337,20 +336,15 @@ public class GameTests
     public void MagicCircleEnchantsStoneAndDamagesItEarly()
     {
         Game();
-        Resource stone = Give(1, ResourceType.Stone);
-        StandAt("MagicCircle");
-        Pick(1);
+        Resource stone = PutIn(1, "MagicCircle", ResourceType.Stone);
         Do("wait 9.8");
         Assert.Equal(ResourceType.Stone, stone.type);
         Do("wait 0.4");
         Assert.Equal((ResourceType.EnchantedStone, "EnchantedStone", false), (stone.type, stone.sprite.sprite.name, stone.IsDamaged));
         Pick(1);
 
-        Stand(1, -3, 2, 1);
-        Pick(1);
-        Resource early = Give(1, ResourceType.Stone);
-        StandAt("MagicCircle");
-        Pick(1);
+        Drop(1);
+        Resource early = PutIn(1, "MagicCircle", ResourceType.Stone);
         Do("wait 5");
         Pick(1);
         Assert.Equal((ResourceType.Stone, true), (early.type, early.IsDamaged));
@@ -360,19 +354,15 @@ public class GameTests
     public void MachinesRefuseASecondResourceKeepOthersAndNeedEmptyHandsToHammer()
     {
         Game();
-        Resource iron = Give(1, ResourceType.Iron);
-        Machine forge = StandAt("Forge");
-        Pick(1);
-        Resource second = Give(1, ResourceType.Iron);
-        StandAt("Forge");
-        Pick(1);
+        Resource iron = PutIn(1, "Forge", ResourceType.Iron);
+        Machine forge = Find<Machine>("Forge");
+        Resource second = PutIn(1, "Forge", ResourceType.Iron);
         Assert.Same(iron, forge.currentResource);
         Assert.Equal(Child("Player1", "HoldPoint").position, second.transform.position);
         Do("press Joystick1Button2", "wait 0.05");
         Assert.Equal(0, forge.progressBar.fillAmount);
 
-        Stand(1, -3, 2, 1);
-        Pick(1);
+        Drop(1);
         PutIn(1, "Cauldron", ResourceType.Stone);
         Machine cauldron = Find<Machine>("Cauldron");
         Do("wait 16");
@@ -389,13 +379,10 @@ public class GameTests
         Assert.Equal(Vector3.zero, mecha.requestedItems[1].transform.localScale);
         Assert.False(Child("Player1", "Hands").GetComponent<PlayerObjects>().loading);
 
-        Give(1, ResourceType.IronGear);
-        Stand(1, -4, -3.7f, -1);
-        Pick(1);
+        PutIn(1, "Mecha1", ResourceType.IronGear);
         Assert.Equal("Belle brings the wrong piece!", Said());
         Assert.True(Child("Player1", "Hands").GetComponent<PlayerObjects>().loading);
-        Stand(1, -3, 2, 1);
-        Pick(1);
+        Drop(1);
 
         PutIn(1, "Mecha1", ResourceType.Stone);
         PutIn(1, "Mecha1", ResourceType.Crystal);
@@ -428,12 +415,9 @@ public class GameTests
     public void DoveBlocksAMachineForFiveSeconds()
     {
         Game();
-        Resource iron = Give(1, ResourceType.Iron);
-        Machine forge = StandAt("Forge");
-        Pick(1);
-        Resource dove = Give(1, ResourceType.Dove);
-        StandAt("Forge");
-        Pick(1);
+        Resource iron = PutIn(1, "Forge", ResourceType.Iron);
+        Machine forge = Find<Machine>("Forge");
+        Resource dove = PutIn(1, "Forge", ResourceType.Dove);
         Assert.True(dove == null);
         Assert.True(Shown("DoveAttack"));
         Assert.Equal("Belle sends a dove to the machine!", Said());
@@ -441,10 +425,8 @@ public class GameTests
         Assert.Same(iron, forge.currentResource);
 
         PutIn(1, "Cauldron", ResourceType.Dove);
-        Resource crystal = Give(1, ResourceType.Crystal);
-        Machine cauldron = StandAt("Cauldron");
-        Pick(1);
-        Assert.True(cauldron.currentResource == null && crystal.machine == null);
+        Resource crystal = PutIn(1, "Cauldron", ResourceType.Crystal);
+        Assert.True(Find<Machine>("Cauldron").currentResource == null && crystal.machine == null);
 
         Do("wait 5");
         Assert.False(Shown("DoveAttack"));
@@ -459,9 +441,7 @@ public class GameTests
         Game();
         Mecha mecha = Find<Mecha>("Mecha1");
         PutIn(1, "Mecha1", ResourceType.Stone);
-        Resource cat = Give(1, ResourceType.Cat);
-        Stand(1, -4, -3.7f, -1);
-        Pick(1);
+        Resource cat = PutIn(1, "Mecha1", ResourceType.Cat);
         Assert.True(cat == null);
         Assert.True(Shown("Cat2") && !Shown("Cat1"));
         Assert.Contains(mecha.request[1], Enumerable.Range(0, 3).SelectMany(GameManager.instance.GetMechaRequest));
