@@ -201,7 +201,8 @@ public class GameTests
         Assert.InRange(At("Player1").x, -1.1f, -0.9f);
         Assert.Equal((3f, 1f), (At("Player2").x, At("Player2").z));
         Assert.Equal(3, Animation("Belle"));
-        Assert.Equal((1f, 0f), (Animation("Belle", "Velocity X"), Animation("Belle", "Velocity Y")), (a, b) => System.Math.Abs(a.Item1 - b.Item1) + System.Math.Abs(a.Item2 - b.Item2) < 0.001f);
+        Assert.Equal(1f, Animation("Belle", "Velocity X"), 3);
+        Assert.Equal(0f, Animation("Belle", "Velocity Y"), 3);
         Assert.Equal(At("Player1").x, At("Belle").x);
 
         Do("axis cfJ11 1", "wait 0.5", "axis cfJ11 0", "wait 0.1");
