@@ -63,7 +63,7 @@ namespace UnityEngine
                 if (body != null)
                     o.transform.position += body.velocity * Time.deltaTime;
             }
-            Overlaps();
+            Overlaps(live);
 
             foreach (MonoBehaviour b in Behaviours(live))
                 if (b && b.enabled && b.started && b.gameObject.activeInHierarchy)
@@ -107,9 +107,9 @@ namespace UnityEngine
         }
 
         // Pairs of enabled colliders on active objects, one of them a trigger, whose boxes overlap.
-        static void Overlaps()
+        static void Overlaps(List<GameObject> live)
         {
-            List<Collider> colliders = objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Collider>())
+            List<Collider> colliders = live.Select(o => o.GetComponent<Collider>())
                 .Where(c => c != null && c.enabled).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
