@@ -154,6 +154,9 @@ public class GameTests
         Do("wait 0.3");
         Assert.Equal("DrawBackground", Find<Image>("Background").sprite.name);
         Assert.Equal(("BelleLoses", "TamarysLoses"), (Find<Image>("Player1Result").sprite.name, Find<Image>("Player2Result").sprite.name));
+        Do("click GameManager RestartGame 120", "wait 0.5");
+        Assert.Equal("01:59", Find<Text>("Timer").text);
+        Assert.DoesNotContain(true, GamePadSettings.instance.stopPlayer);
     }
 
     [Fact]
@@ -282,6 +285,8 @@ public class GameTests
         Assert.True(cauldron.currentResource == null && item.GetComponent<Resource>().machine == null);
         Do("wait 0.5");
         Assert.Equal(Child("Player1", "HoldPoint").position, item.position);
+        Stand(1, -3, 2, 1);
+        Assert.False(cauldron.hasOperator);
     }
 
     [Fact]

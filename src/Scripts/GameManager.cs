@@ -110,10 +110,12 @@ public class GameManager : MonoBehaviour
 
     public void RestartGame(int time)
     {
+        this.GameTime = time;
         this.GameRunning = true;
         this.GameFinished = false;
         this.winnerID = 0;
         this.LastMessage = "";
+        _GPS.RestartPlayers();
     }
 
     public void Pause(bool value)

@@ -141,6 +141,7 @@ public class PlayerObjects : MonoBehaviour
             if (collider.tag == "Machines")
             {
                 machineLoad = null;
+                collider.gameObject.GetComponent<Machine>().hasOperator = false;
                 zone = Zones.Void;
 
             }
